@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Concurrent;
+using System.Runtime.CompilerServices;
+
+namespace RenreVex.CodePlus.Components
+{
+    /// <summary>
+    /// 对象池
+    /// </summary>
+    /// <typeparam name="T">池中对象的类型</typeparam>
+    public class ObjectPool<T>
+    {
+        readonly ConcurrentBag<T> objects = new ConcurrentBag<T>();
+        readonly Func<T> constructObjectHandler;
+    
+        readonly bool needToDispose;
+
+        /// <summary>
+        /// 容器中对象数量
+        /// </summary>
+        public int Count { get; private set; }
+
+        /// <summary>
+        /// 容器中允许的最大对象数
+        /// </summary>
+        public int MaxRetainCount { get; }
+        
+        /// <summary>
+        /// 构造 ObjectPool 对象
+        /// </summary>
+        /// <param name="maxRetainCount">池中允许的最大对象数，建议设置尽量设置大一些，释放的时候销毁可能会导致额外的性能开销。</param>
+        /// <param name="constructObjectHandler">对象构造逻辑</param>
+        public ObjectPool(int maxRetainCount = 10, Func<T> constructObjectHandler = null)
+        {
+            // Checked once at construction so Release can decide whether an over-capacity item
+            // must be disposed without reflecting each time.
+            needToDispose = typeof(IDisposable).IsAssignableFrom(typeof(T));
+            MaxRetainCount = maxRetainCount;
+            // Without a handler T needs a public parameterless constructor, or Activator throws
+            // when the pool is empty.
+            this.constructObjectHandler = constructObjectHandler ?? (() => Activator.CreateInstance<T>());
+        }
+
+        /// <summary>
+        /// 将对象添加到对象池中。当对象池满且 T 实现了 IDisposable 时， 对象会被自动释放。
+        /// </summary>
+        /// <param name="item">要添加到对象池中的对象。</param>
+        public virtual void Release(T item)
+        {
+            // The test is <= rather than <, so the pool can hold MaxRetainCount + 1 objects before
+            // it starts discarding; for example with 10 the eleventh release is still kept.
+            if (Count <= MaxRetainCount)
+            {
+                this.objects.Add(item);
+                // Count is a plain property updated outside any lock, so under concurrent Release
+                // and Get it is only an approximate figure beside the bag's real contents.
+                Count++;
+            }
+            else if (needToDispose)
+            {
+                (item as IDisposable).Dispose();
+            }
+        }
+
+        /// <summary>
+        /// 从对象池中获取一个对象。
+        /// </summary>
+        /// <returns>复用的对象实例</returns>
+        public virtual T Get()
+        {
+            // An empty bag is not an error: a fresh object is built and Count is left unchanged
+            // because it was never in the pool.
+            if (this.objects.TryTake(out var result))
+            {
+                Count--;
+            }
+            else
+            {
+                result = constructObjectHandler();
+            }
+
+            return result;
+        }
+    }
+}
