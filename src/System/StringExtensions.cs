@@ -144,20 +144,14 @@ namespace System
         /// <param name="endMark">End mark.</param>
         public static IEnumerable<string> CutString(this string source, string startMark, string endMark)
         {
-            // Each round searches the remaining text, and the end mark is found from its start,
-            // not after the start mark. Stops when either mark is missing or the first end mark
-            // comes before the first start mark. E.g. "<a><b>" with "<" and ">" yields "a", then
-            // "b".
+            // Each round searches the remaining text, and the end mark is found after the start
+            // mark. Stops when either mark is missing. E.g. "<a><b>" with "<" and ">" yields "a",
+            // then "b".
             while (true)
             {
                 int startMarkIndex = source.IndexOf(startMark);
-                int endMarkIndex = source.IndexOf(endMark);
+                int endMarkIndex = startMarkIndex == -1 ? -1 : source.IndexOf(endMark, startMarkIndex + startMark.Length);
                 if (startMarkIndex == -1 || endMarkIndex == -1)
-                {
-                    yield break;
-                }
-
-                if (startMarkIndex > endMarkIndex)
                 {
                     yield break;
                 }

@@ -9,11 +9,11 @@ namespace System
             if (callback == null)
                 throw new ArgumentNullException(nameof(callback));
 
-            // The callback runs once the task completes; for a faulted or cancelled task, reading
-            // task.Result throws there.
+            // The callback runs once the task completes; a faulted or cancelled task passes its
+            // status with the default value.
             task.GetAwaiter().OnCompleted(() =>
             {
-                callback(task.Status, task.Result);
+                callback(task.Status, task.Status == TaskStatus.RanToCompletion ? task.Result : default);
             });
 
             return task;

@@ -77,33 +77,35 @@ namespace RenreVex.CodePlus.Algorithm
             for (var i = 0; i < neighbors.Count; i++)
             {
                 var np = neighbors[i];
-                // IndexOf finds the first equal Point, so duplicate coordinates all map to the
-                // first occurrence's label and later duplicates keep their own labels.
-                var j = Array.IndexOf(points, np);
-                var label = labels[j];
-                if (label == -1)
+                // Every index that holds an equal Point is visited, so duplicate coordinates all
+                // join the same cluster.
+                for (var j = Array.IndexOf(points, np); j != -1; j = Array.IndexOf(points, np, j + 1))
                 {
-                    // 若当前领域的点未被探索，则将其加入类簇
-                    labels[j] = clusterId;
-                    // 计算当前领域点对象的邻域
-                    var nextNeighbors = GetNeighbors(points, np, eps);
-                    // Only core points, with at least minPts neighbours, extend the frontier;
-                    // border points join but stop growth.
-                    if (nextNeighbors.Count >= minPts)
+                    var label = labels[j];
+                    if (label == -1)
                     {
-                        // Neighbours already labelled are appended again but skipped when reached,
-                        // so the list can hold duplicates.
-                        neighbors.AddRange(nextNeighbors);
+                        // 若当前领域的点未被探索，则将其加入类簇
+                        labels[j] = clusterId;
+                        // 计算当前领域点对象的邻域
+                        var nextNeighbors = GetNeighbors(points, np, eps);
+                        // Only core points, with at least minPts neighbours, extend the frontier;
+                        // border points join but stop growth.
+                        if (nextNeighbors.Count >= minPts)
+                        {
+                            // Neighbours already labelled are appended again but skipped when reached,
+                            // so the list can hold duplicates.
+                            neighbors.AddRange(nextNeighbors);
+                        }
+                        continue;
                     }
-                    continue;
-                }
 
-                // Noise from an earlier pass is relabelled as a border point of this cluster
-                // without expanding from it.
-                if (label == 0)
-                {
-                    // 若该点之前是边界点，则将其加入类簇
-                    labels[j] = clusterId;
+                    // Noise from an earlier pass is relabelled as a border point of this cluster
+                    // without expanding from it.
+                    if (label == 0)
+                    {
+                        // 若该点之前是边界点，则将其加入类簇
+                        labels[j] = clusterId;
+                    }
                 }
             }
         }

@@ -34,12 +34,12 @@ namespace RenreVex.CodePlus.Algorithm
             PointD[] centroids = new PointD[k];
 
             // Step 1: 选择初始的质心点
+            var shuffledPoints = points.OrderBy(p => random.Next()).ToArray();
             for (int i = 0; i < k; i++)
             {
-                // Centroids are drawn with replacement, so two can start on the same point; the
-                // tie rule below then sends all its points to the lower index and the other
-                // cluster starts empty.
-                centroids[i] = points[random.Next(points.Length)];
+                // Centroids are drawn without replacement, so each starts on a different input
+                // point; only a k above the point count reuses them.
+                centroids[i] = shuffledPoints[i % shuffledPoints.Length];
             }
 
             var clusters = new List<PointD>[k];

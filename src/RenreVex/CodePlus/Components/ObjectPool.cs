@@ -47,9 +47,9 @@ namespace RenreVex.CodePlus.Components
         /// <param name="item">要添加到对象池中的对象。</param>
         public virtual void Release(T item)
         {
-            // The test is <= rather than <, so the pool can hold MaxRetainCount + 1 objects before
-            // it starts discarding; for example with 10 the eleventh release is still kept.
-            if (Count <= MaxRetainCount)
+            // The pool holds at most MaxRetainCount objects; with 10 the eleventh release is
+            // discarded.
+            if (Count < MaxRetainCount)
             {
                 this.objects.Add(item);
                 // Count is a plain property updated outside any lock, so under concurrent Release

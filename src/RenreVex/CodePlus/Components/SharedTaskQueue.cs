@@ -13,7 +13,7 @@ namespace RenreVex.CodePlus.Components
         /// 实例化一个<see cref="SharedTaskQueue{TData}"/>
         /// </summary>
         /// <param name="processHandler">处理任务数据的回调方法</param>
-        public SharedTaskQueue(Action<TData> processHandler) : base(o => processHandler((TData)o))
+        public SharedTaskQueue(Action<TData> processHandler) : base(processHandler == null ? null : new Action<object>(o => processHandler((TData)o)))
         {
 
         }

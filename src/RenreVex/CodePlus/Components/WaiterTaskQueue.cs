@@ -30,8 +30,7 @@ namespace RenreVex.CodePlus.Components
 
         private void WaiterWorkHandler()
         {
-            // After Dispose the loop exits only once it wakes; a worker blocked in WaitOne stays
-            // blocked until another Set.
+            // Dispose sets the event, so a worker blocked in WaitOne wakes and the loop exits.
             while (!IsDisposed)
             {
                 if (this.queue.TryDequeue(out var data))
@@ -62,6 +61,15 @@ namespace RenreVex.CodePlus.Components
             this.queue.Enqueue(data);
             // Several Joins before the worker waits collapse into one signal, which is enough
             // because the worker drains until the queue is empty.
+            evt.Set();
+        }
+
+        /// <summary>
+        /// 释放<see cref="WaiterTaskQueue{TData}"/>
+        /// </summary>
+        public override void Dispose()
+        {
+            base.Dispose();
             evt.Set();
         }
     }

@@ -9,8 +9,8 @@ namespace RenreVex.CodePlus.Threading
 
         public CompletedEventArgs(Exception exception = null)
         {
-            // A null exception means Success; any exception means Failure.
-            Status = exception == null ? CompletionStatus.Success : CompletionStatus.Failure;
+            // A null exception means Normal; any exception means Error.
+            Status = exception == null ? CompletionStatus.Normal : CompletionStatus.Error;
             Exception = exception;
         }
     }

@@ -49,10 +49,11 @@ namespace RenreVex.CodePlus.Threading
         public override void Dispose()
         {
             base.Dispose();
-            // The loop notices the Disposed state only after its current wait or job ends.
+            // The signal wakes an idle loop, which then sees the Disposed state; a running job is
+            // not interrupted, and the loop ends after it.
             tokenSource.Cancel();
             tokenSource.Dispose();
-            innerTask.Dispose();
+            resetEvent.Set();
         }
 
         protected override void InnerLifecycleHandler()
@@ -103,8 +104,9 @@ namespace RenreVex.CodePlus.Threading
                     }
 
                     // Free is set only after the handlers run, so a Start call from a Completed
-                    // handler still sees Busy and throws.
-                    State = ReusableState.Free;
+                    // handler still sees Busy and throws; a Dispose during the job stays in force.
+                    if (!IsDisposed)
+                        State = ReusableState.Free;
                 }
             }
         }

@@ -15,8 +15,19 @@ namespace RenreVex.CodePlus.Threading
         {
             resetEvent = new AutoResetEvent(false);
             // A dedicated foreground thread starts at once and waits for Start. It keeps the
-            // process alive until it disposes itself after the idle period.
-            innerThread = new Thread(InnerLifecycleHandler);
+            // process alive until it is disposed or disposes itself after the idle period.
+            innerThread = new Thread(() =>
+            {
+                try
+                {
+                    InnerLifecycleHandler();
+                }
+                catch (ThreadInterruptedException)
+                {
+                    //由Dispose()中的innerThread.Interrupt()产生, 线程随之结束。
+                    State = ReusableState.Disposed;
+                }
+            });
             innerThread.Start();
         }
 
@@ -77,7 +88,7 @@ namespace RenreVex.CodePlus.Threading
                     CompletedEventArgs args;
                     try
                     {
-                        // A job ended by an interrupt completes with Success, not Failure.
+                        // A job ended by an interrupt completes with Normal, not Error.
                         this.TaskDelegation?.TaskAction?.Invoke();
                         args = new CompletedEventArgs(null);
                     }
@@ -105,8 +116,9 @@ namespace RenreVex.CodePlus.Threading
                     }
 
                     // Free is set only after the handlers run, so a Start call from a Completed
-                    // handler still sees Busy and throws.
-                    State = ReusableState.Free;
+                    // handler still sees Busy and throws; a Dispose during the job stays in force.
+                    if (!IsDisposed)
+                        State = ReusableState.Free;
                 }
             }
         }

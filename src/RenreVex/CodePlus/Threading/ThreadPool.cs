@@ -34,20 +34,28 @@ namespace RenreVex.CodePlus.Threading
         public void Run(TaskDelegation taskDelegation)
         {
             var thread = pool.Get();
+            // A pooled thread that disposed itself on idle timeout is dropped, never started.
+            while (thread.IsDisposed)
+            {
+                thread = pool.Get();
+            }
+
             // Handlers are attached on every run and detached in Release, so a reused thread or
-            // delegation is not released twice.
-            taskDelegation.Completed += TaskContent_Completed;
+            // delegation is not released twice. Completed's sender is the delegation, so the
+            // handler captures the thread.
+            EventHandler<CompletedEventArgs> completed = null;
+            completed = (sender, e) =>
+            {
+                taskDelegation.Completed -= completed;
+                Release(thread);
+            };
+            taskDelegation.Completed += completed;
             thread.IdleTimeout += Thread_IdleTimeout;
             thread.TaskDelegation = taskDelegation;
             // The pool's period is copied on every run, so a change takes effect from the next
             // Run.
             thread.IdleTimeoutPeriod = IdleTimeoutPeriod;
             thread.Start();
-        }
-
-        private void TaskContent_Completed(object sender, CompletedEventArgs e)
-        {
-            Release((ReusableThread)sender);
         }
 
         private void Thread_IdleTimeout(object sender, EventArgs e)
@@ -65,7 +73,6 @@ namespace RenreVex.CodePlus.Threading
             }
 
             thread.IdleTimeout -= Thread_IdleTimeout;
-            thread.TaskDelegation.Completed -= TaskContent_Completed;
         }
 
 
