@@ -92,8 +92,8 @@ namespace RenreVex.CodePlus.Algorithm
                         // border points join but stop growth.
                         if (nextNeighbors.Count >= minPts)
                         {
-                            // Neighbours already labelled are appended again but skipped when reached,
-                            // so the list can hold duplicates.
+                            // Neighbours already labelled are appended again but skipped when
+                            // reached, so the list can hold duplicates.
                             neighbors.AddRange(nextNeighbors);
                         }
                         continue;

@@ -40,9 +40,9 @@ namespace RenreVex.CodePlus.Threading
                 thread = pool.Get();
             }
 
-            // Handlers are attached on every run and detached in Release, so a reused thread or
-            // delegation is not released twice. Completed's sender is the delegation, so the
-            // handler captures the thread.
+            // Handlers are attached on every run and detached when the job completes, so a reused
+            // thread or delegation is not released twice. Completed's sender is the delegation,
+            // so the handler captures the thread.
             EventHandler<CompletedEventArgs> completed = null;
             completed = (sender, e) =>
             {
