@@ -86,6 +86,32 @@ namespace RenreVex.CodePlus.Tests
         }
 
         [Fact]
+        public void ObjectPoolCountMatchesItsObjectsAfterConcurrentUse()
+        {
+            int built = 0;
+            var pool = new ObjectPool<object>(3, () => { Interlocked.Increment(ref built); return new object(); });
+            var go = new ManualResetEventSlim();
+            var threads = Enumerable.Range(0, 2).Select(t => new Thread(() =>
+            {
+                go.Wait();
+                for (var i = 0; i < 100000; i++) pool.Release(pool.Get());
+            })).ToList();
+            threads.ForEach(t => t.Start());
+            go.Set();
+            threads.ForEach(t => t.Join());
+
+            var count = pool.Count;
+            var before = built;
+            var held = 0;
+            while (pool.Get() != null && built == before) held++;
+            Assert.Equal(count, held);
+            Assert.InRange(held, 1, 3);
+            var x = new object();
+            pool.Release(x);
+            Assert.Same(x, pool.Get());
+        }
+
+        [Fact]
         public void ComparatorReportsRelationWithGreaterAndSmallerValue()
         {
             var less = Comparator.Compare(3, 5);

@@ -54,9 +54,21 @@ namespace RenreVex.CodePlus.Components
                 this.ProcessHandler(data);
             }
 
-            // isFree is reset without the lock; an item enqueued between the last TryDequeue and
-            // this line waits until the next Join starts a worker.
-            this.isFree = true;
+            // isFree is reset under the lock that Join takes after it enqueues, so an item queued
+            // after the last TryDequeue is seen here and gets a new worker; after Dispose none is.
+            lock (_processLocker)
+            {
+                if (this.IsDisposed)
+                {
+                    return;
+                }
+
+                this.isFree = this.queue.IsEmpty;
+                if (!this.isFree)
+                {
+                    Task.Run(FloaterWorkHandler);
+                }
+            }
         }
 
         /// <summary>

@@ -77,9 +77,24 @@ namespace RenreVex.CodePlus.Components
                     // seconds with no signal and the next Join starts a fresh one.
                     if (!this.evt.WaitOne(Timeout))
                     {
-                        this.isFree = true;
-                        return;
+                        break;
                     }
+                }
+            }
+
+            // isFree is reset under the lock that Join takes, once the worker lock is released so
+            // Dispose cannot deadlock; an item joined after the wait timed out gets a new worker.
+            lock (_processLocker)
+            {
+                if (this.IsDisposed)
+                {
+                    return;
+                }
+
+                this.isFree = this.queue.IsEmpty;
+                if (!this.isFree)
+                {
+                    Task.Run(LongTermWorkHandler);
                 }
             }
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Runtime.CompilerServices;
+using System.Threading;
 
 namespace RenreVex.CodePlus.Components
 {
@@ -14,11 +15,12 @@ namespace RenreVex.CodePlus.Components
         readonly Func<T> constructObjectHandler;
     
         readonly bool needToDispose;
+        int count;
 
         /// <summary>
         /// 容器中对象数量
         /// </summary>
-        public int Count { get; private set; }
+        public int Count => count;
 
         /// <summary>
         /// 容器中允许的最大对象数
@@ -49,14 +51,16 @@ namespace RenreVex.CodePlus.Components
         {
             // The pool holds at most MaxRetainCount objects; with 10 the eleventh release is
             // discarded.
-            if (Count < MaxRetainCount)
+            // A place is reserved with Interlocked before the item is added and given back when
+            // none is left, so concurrent Release and Get keep Count equal to the bag's contents.
+            if (Interlocked.Increment(ref count) <= MaxRetainCount)
             {
                 this.objects.Add(item);
-                // Count is a plain property updated outside any lock, so under concurrent Release
-                // and Get it is only an approximate figure beside the bag's real contents.
-                Count++;
+                return;
             }
-            else if (needToDispose)
+
+            Interlocked.Decrement(ref count);
+            if (needToDispose)
             {
                 (item as IDisposable).Dispose();
             }
@@ -72,7 +76,7 @@ namespace RenreVex.CodePlus.Components
             // because it was never in the pool.
             if (this.objects.TryTake(out var result))
             {
-                Count--;
+                Interlocked.Decrement(ref count);
             }
             else
             {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Threading;
 
 namespace RenreVex.CodePlus.Components
 {
@@ -38,15 +39,22 @@ namespace RenreVex.CodePlus.Components
             {
                 lock (_processLocker)
                 {
-                    this.isFree = false;
-                    while (this.queue.TryDequeue(out var d))
+                    do
                     {
-                        // Items run on the calling thread, so a caller may end up processing data
-                        // queued by others.
-                        this.ProcessHandler(d);
-                    }
+                        this.isFree = false;
+                        while (this.queue.TryDequeue(out var d))
+                        {
+                            // Items run on the calling thread, so a caller may end up processing
+                            // data queued by others.
+                            this.ProcessHandler(d);
+                        }
 
-                    this.isFree = true;
+                        this.isFree = true;
+                        // A caller that saw isFree still false has left its item to this drain, so
+                        // the queue is checked again; the barrier keeps that read after the write.
+                        Thread.MemoryBarrier();
+                    }
+                    while (!this.queue.IsEmpty);
                 }
             }
         }
