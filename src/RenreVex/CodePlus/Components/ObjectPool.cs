@@ -50,9 +50,8 @@ namespace RenreVex.CodePlus.Components
         public virtual void Release(T item)
         {
             // The pool holds at most MaxRetainCount objects; with 10 the eleventh release is
-            // discarded.
-            // A place is reserved with Interlocked before the item is added and given back when
-            // none is left, so concurrent Release and Get keep Count equal to the bag's contents.
+            // discarded. A place is reserved with Interlocked before the item is added and given
+            // back when none is left, so concurrent Release and Get keep Count equal to the bag.
             if (Interlocked.Increment(ref count) <= MaxRetainCount)
             {
                 this.objects.Add(item);
