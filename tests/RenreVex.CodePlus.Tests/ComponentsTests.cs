@@ -49,6 +49,22 @@ namespace RenreVex.CodePlus.Tests
         }
 
         [Fact]
+        public void FloaterAndUtopiaQueuesKeepWorkingAfterAHandlerThrows()
+        {
+            var handled = new ManualResetEventSlim();
+            var floater = new FloaterTaskQueue<int>(i => { if (i == 1) throw new InvalidOperationException(); handled.Set(); });
+            floater.Join(1);
+            floater.Join(2);
+            Assert.True(handled.Wait(10000));
+
+            var utopiaHandled = new List<int>();
+            var utopia = new UtopiaTaskQueue<int>(i => { if (i == 1) throw new InvalidOperationException(); utopiaHandled.Add(i); });
+            Assert.Throws<InvalidOperationException>(() => utopia.Join(1));
+            utopia.Join(2);
+            Assert.Equal(new[] { 2 }, utopiaHandled);
+        }
+
+        [Fact]
         public void WaiterTaskQueueWorkerEndsOnDispose()
         {
             var handled = new ManualResetEventSlim();

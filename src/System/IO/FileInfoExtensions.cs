@@ -11,9 +11,9 @@ namespace System.IO
         /// <returns></returns>
         public static byte[] GetMD5ForLargeFile(this FileInfo fi)
         {
-            MD5 md5 = new MD5CryptoServiceProvider();
             // FileShare.ReadWrite lets the hash read a file another process has open for writing;
             // the stream is hashed in chunks, not loaded whole.
+            using (MD5 md5 = new MD5CryptoServiceProvider())
             using (FileStream fs = new FileStream(fi.FullName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
                 return md5.ComputeHash(fs);
@@ -26,9 +26,11 @@ namespace System.IO
         /// <returns></returns>
         public static byte[] GetMD5ForSmallFile(this FileInfo fi)
         {
-            MD5 md5 = new MD5CryptoServiceProvider();
-            // Loads the whole file into memory before hashing.
-            return md5.ComputeHash(File.ReadAllBytes(fi.FullName));
+            using (MD5 md5 = new MD5CryptoServiceProvider())
+            {
+                // Loads the whole file into memory before hashing.
+                return md5.ComputeHash(File.ReadAllBytes(fi.FullName));
+            }
         }
 
         /// <summary>

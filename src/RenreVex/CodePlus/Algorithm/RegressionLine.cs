@@ -42,10 +42,9 @@ namespace RenreVex.CodePlus.Algorithm
             {
                 sumX += point.X;
                 sumY += point.Y;
-                // PointF products are computed in float before being added to the double sums, so
-                // precision is limited by float.
-                sumXY += point.X * point.Y;
-                sumXX += point.X * point.X;
+                // PointF products are computed in double, so large coordinates keep their precision.
+                sumXY += (double)point.X * point.Y;
+                sumXX += (double)point.X * point.X;
             }
 
             //求均值

@@ -51,7 +51,13 @@ namespace RenreVex.CodePlus.Components
         {
             while (this.queue.TryDequeue(out var data))
             {
-                this.ProcessHandler(data);
+                try
+                {
+                    // Handler exceptions are swallowed so one bad item does not end the worker
+                    // and leave the queue without one.
+                    this.ProcessHandler(data);
+                }
+                catch (Exception) { }
             }
 
             // isFree is reset under the lock that Join takes after it enqueues, so an item queued

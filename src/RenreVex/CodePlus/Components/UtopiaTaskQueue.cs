@@ -46,7 +46,17 @@ namespace RenreVex.CodePlus.Components
                         {
                             // Items run on the calling thread, so a caller may end up processing
                             // data queued by others.
-                            this.ProcessHandler(d);
+                            try
+                            {
+                                this.ProcessHandler(d);
+                            }
+                            catch (Exception)
+                            {
+                                // The exception reaches this caller; the flag is reset so the next
+                                // Join drains what is left.
+                                this.isFree = true;
+                                throw;
+                            }
                         }
 
                         this.isFree = true;
