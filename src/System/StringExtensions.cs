@@ -224,10 +224,10 @@ namespace System
             // Search resumes right after each prefix, not after the suffix, so results can
             // overlap, e.g. "[a[b]" with "[" and "]" yields "a[b", then "b". Stops at the first
             // prefix with no suffix after it.
-            int length;
-            while ((length = source.IndexOf(prefix)) > -1)
+            int prefixIndex;
+            while ((prefixIndex = source.IndexOf(prefix)) > -1)
             {
-                source = source.Substring(length + prefix.Count());
+                source = source.Substring(prefixIndex + prefix.Count());
                 int endIndex = source.IndexOf(suffix);
                 if (endIndex < 0)
                 {

@@ -14,7 +14,7 @@ namespace RenreVex.CodePlus.Components
         private ConcurrentQueue<TData> queue;
         private AutoResetEvent evt = new AutoResetEvent(false);
         private readonly object _processLocker = new object();
-        private readonly object _floaterWorkLocker = new object();
+        private readonly object _longTermWorkLocker = new object();
         private volatile bool isFree = true;
 
         /// <summary>
@@ -62,7 +62,7 @@ namespace RenreVex.CodePlus.Components
         {
             // This lock lets Dispose wait for a running drain to finish before it tears down the
             // queue and the event.
-            lock (_floaterWorkLocker)
+            lock (_longTermWorkLocker)
             {
                 while (!this.IsDisposed)
                 {
@@ -108,7 +108,7 @@ namespace RenreVex.CodePlus.Components
             {
                 // Locks are taken in the same order as Join then worker, so Dispose holds both
                 // before clearing state.
-                lock (_floaterWorkLocker)
+                lock (_longTermWorkLocker)
                 {
                     this.isFree = false;
                     base.Dispose();

@@ -139,15 +139,15 @@ namespace System.Collections.Generic
         {
             // data is enumerated more than once. Input at or above len comes back as a copy, never
             // truncated.
-            int refix = data.Count();
-            if (refix >= len)
+            int dataLength = data.Count();
+            if (dataLength >= len)
             {
                 return data.ToArray();
             }
 
             // A new byte array is already zero-filled, so only a nonzero placeholder needs the
             // fill.
-            byte[] temp = new byte[len - refix];
+            byte[] temp = new byte[len - dataLength];
             if (placeholder != 0)
             {
                 temp = temp.Select(v => placeholder).ToArray();

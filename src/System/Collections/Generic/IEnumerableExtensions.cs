@@ -90,13 +90,13 @@ namespace System.Collections.Generic
             // Both sequences are counted first. A target longer than the source gives false, and
             // an empty target gives true.
             int sourceLen = source.Count();
-            int targethLen = bytes.Count();
-            if (sourceLen < targethLen)
+            int targetLen = bytes.Count();
+            if (sourceLen < targetLen)
             {
                 return false;
             }
 
-            return source.Take(targethLen).SequenceEqual(bytes);
+            return source.Take(targetLen).SequenceEqual(bytes);
         }
     }
 }

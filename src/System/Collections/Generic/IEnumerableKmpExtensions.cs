@@ -79,9 +79,9 @@ namespace System.Collections.Generic
         public static int IndexOf<T>(this IEnumerable<T> source, IEnumerable<T> target)
         {
             // Arrays are used as they are; any other sequence is copied to an array once.
-            T[] sourceBytes = source is Array ? source as T[] : source.ToArray();
-            T[] targetBytes = target is Array ? target as T[] : target.ToArray();
-            return sourceBytes.IndexOf(targetBytes);
+            T[] sourceArray = source is Array ? source as T[] : source.ToArray();
+            T[] targetArray = target is Array ? target as T[] : target.ToArray();
+            return sourceArray.IndexOf(targetArray);
         }
 
         /// <summary>
@@ -93,12 +93,12 @@ namespace System.Collections.Generic
         /// <returns></returns>
         public static IEnumerable<T[]> MatchByPrefixAndSuffix<T>(this T[] source, T[] prefix, T[] suffix)
         {
-            int length;
+            int prefixIndex;
             // Search resumes right after each prefix, so results can overlap as in the string
             // version.
-            while ((length = source.IndexOf(prefix)) > -1)
+            while ((prefixIndex = source.IndexOf(prefix)) > -1)
             {
-                source = source.Skip(length + prefix.Count()).ToArray();
+                source = source.Skip(prefixIndex + prefix.Count()).ToArray();
                 int endIndex = source.IndexOf(suffix);
                 if (endIndex < 0)
                 {

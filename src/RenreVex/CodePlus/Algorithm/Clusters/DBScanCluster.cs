@@ -50,9 +50,9 @@ namespace RenreVex.CodePlus.Algorithm.Clusters
             }
 
             // Noise (label 0) is moved out of the groups into NoisyPoints.
-            if (groupDict.TryGetValue(0, out var nosiyPoints))
+            if (groupDict.TryGetValue(0, out var noisyPoints))
             {
-                result.NoisyPoints = nosiyPoints.ToArray();
+                result.NoisyPoints = noisyPoints.ToArray();
                 groupDict.Remove(0);
             }
 
