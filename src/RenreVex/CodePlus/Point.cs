@@ -31,7 +31,7 @@ namespace RenreVex.CodePlus
         public override int GetHashCode()
         {
             // 17/31 hash combination over X and Y, so equal points give equal hashes.
-            return (unchecked(17 * 31) + this.X.GetHashCode()) * 31 + this.Y.GetHashCode();
+            return unchecked((17 * 31 + this.X.GetHashCode()) * 31 + this.Y.GetHashCode());
         }
     }
 

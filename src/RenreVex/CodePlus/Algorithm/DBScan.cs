@@ -124,8 +124,8 @@ namespace RenreVex.CodePlus.Algorithm
             for (var i = 0; i < points.Length; i++)
             {
                 var np = points[i];
-                // The neighbour test is an extension not shown here; the result includes p itself
-                // when it lies in points.
+                // The neighbour test is PointExtensions.IsNeighborPoint; the result includes p
+                // itself when it lies in points.
                 if (p.IsNeighborPoint(np, eps))
                 {
                     result.Add(np);

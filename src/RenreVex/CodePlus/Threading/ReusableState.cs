@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 namespace RenreVex.CodePlus.Threading
 {
     /// <summary>
-    /// ReusablePromise 对象状态
+    /// <see cref="BaseReusableThread"/> 对象状态
     /// </summary>
     public enum ReusableState
     {

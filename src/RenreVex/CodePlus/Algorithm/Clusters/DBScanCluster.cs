@@ -57,9 +57,7 @@ namespace RenreVex.CodePlus.Algorithm.Clusters
             }
 
             // Group order follows dictionary enumeration, not cluster id.
-            var r = groupDict.Values.Select(v => v.ToArray()).ToArray();
-
-            result.PointGroup = r;
+            result.PointGroup = groupDict.Values.Select(v => v.ToArray()).ToArray();
 
             return result;
         }
